@@ -1,0 +1,68 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FindTimeLeft : MonoBehaviour
+{
+    private static FindTimeLeft Instance;
+    private int dateHour;
+    private int dateMinute;
+    public int time;
+    public int finalTimeInSeconds;
+    public static FindTimeLeft instance
+    {
+        get { return Instance; }
+    }
+    private void Awake()
+    {
+        Instance = this;
+    }
+    // Use this for initialization
+    void Start ()
+	{
+	    getTimer();
+	}
+    
+    /// <summary>
+    /// Each call decrements time before use, so repeated calls shift the target hour earlier.
+    /// </summary>
+    public int getTimer()
+    {
+        time = time - 1;
+        dateHour = DateTime.Now.Hour;
+        dateMinute = DateTime.Now.Minute;
+        int driverFatigueHour = 0, driverFatigueMinute = 0;
+        // Wraps past midnight: with time 5 and the hour 22, 5 + 24 - 22 gives 7 hours left.
+        if (dateHour <= time)
+        {
+            driverFatigueHour = time - dateHour;
+        }
+        else
+        {
+            driverFatigueHour = (time + 24) - dateHour;
+        }
+
+        Debug.Log("Hour Left " + driverFatigueHour * 3600 + " Min Left " + (60 - dateMinute) * 60);
+        // Counts minutes up to the next full hour, e.g. at 22:40 with 7 hours: 7*3600 + 20*60 =
+        // 26400 seconds.
+        driverFatigueHour = finalTimeInSeconds =  driverFatigueHour * 3600 + (60 - dateMinute) * 60;
+        // Integer division happens before the float conversion, so seconds are truncated to whole
+        // minutes.
+        float dFH = driverFatigueHour / 60;
+        int count = 0;
+        while (dFH > 60)
+        {
+            count++;
+            dFH = dFH - 60;
+        }
+
+        Debug.Log(":: Hours Left " + count + " Min Left " + dFH + " ::");
+
+        return finalTimeInSeconds;
+    }
+
+    // Update is called once per frame
+    void Update () {
+		
+	}
+}
