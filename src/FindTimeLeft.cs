@@ -24,11 +24,12 @@ public class FindTimeLeft : MonoBehaviour
 	}
     
     /// <summary>
-    /// Each call decrements time before use, so repeated calls shift the target hour earlier.
+    /// Works from the hour before time, leaving the field as it is, so every call gives the
+    /// seconds until the hour time.
     /// </summary>
     public int getTimer()
     {
-        time = time - 1;
+        int time = this.time - 1;
         dateHour = DateTime.Now.Hour;
         dateMinute = DateTime.Now.Minute;
         int driverFatigueHour = 0, driverFatigueMinute = 0;

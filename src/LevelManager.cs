@@ -181,10 +181,8 @@ public class LevelManager : MonoBehaviour
     {
 
         GuiManager.instance.totalkillsRequired.text = string.Empty + animalKilled + " / " + killsRequired;
-        // The field named for body shots shows headShots and the one named for head shots shows
-        // bodyShots, so keep both lines in step with the UI wiring.
-        GuiManager.instance.totalbodyShotsRequired.text = string.Empty + headShots;
-        GuiManager.instance.totalheadShotsRequired.text = string.Empty + bodyShots;
+        GuiManager.instance.totalbodyShotsRequired.text = string.Empty + bodyShots;
+        GuiManager.instance.totalheadShotsRequired.text = string.Empty + headShots;
     }
 
 }
