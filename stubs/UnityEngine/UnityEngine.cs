@@ -82,15 +82,18 @@ namespace UnityEngine
 			return Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider>());
 		}
 
-		static List<MonoBehaviour> Live()
+		/// <summary>The behaviours of active objects; Awake is sent to disabled ones too.</summary>
+		static List<MonoBehaviour> Behaviours()
 		{
-			return Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(b => b.enabled).ToList();
+			return Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 		}
+
+		static List<MonoBehaviour> Live() { return Behaviours().Where(b => b.enabled).ToList(); }
 
 		internal static void Wake()
 		{
 			if (loading) return;
-			foreach (var b in Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
+			foreach (var b in Behaviours())
 				if (!b.awake) { b.awake = true; Call(b, "Awake"); }
 		}
 
