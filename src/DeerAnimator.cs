@@ -62,6 +62,7 @@ public class DeerAnimator : MonoBehaviour
 	            else
 	            {
 	                GuiManager.instance.OnGameOver();
+	                enabled = false;
 	            }
 	        }
 	    }

@@ -266,6 +266,9 @@ public class GameTests
 		Assert.InRange(gate.gateHealthValue, 0.1f, 9.9f);
 		Assert.True(gate.syrenWarning.GetComponent<Animator>().enabled);
 		Assert.True(gate.syrenWarning.GetComponent<AudioSource>().isPlaying);
+		// The gate breaks with two deer inside its trigger.
+		gate.gateHealthValue = 0;
+		Deer(2).transform.position = Deer(3).transform.position = gate.transform.position;
 		for (int i = 0; i < 1000 && Panel != 10; i++)
 			Run("wait 0.02");
 		Assert.Equal(10, Panel);
@@ -277,6 +280,7 @@ public class GameTests
 		Assert.Equal(10, Panel);
 		Run("wait 4");
 		Assert.Equal(5, Panel);
+		Assert.Single(log.ToString().Split('\n'), line => line == "Interstitial ad requested");
 	}
 
 	[Fact]
