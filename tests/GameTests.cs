@@ -250,8 +250,8 @@ public class GameTests
 		Assert.True(back);
 		Assert.Equal(3, Panel);
 
-		Run("aim Deer1", "Shoot", "wait 4.9");
-		var shot = Deer(1);
+		Run("aim Deer2", "Shoot", "wait 4.9");
+		var shot = Deer(2);
 		Assert.True(shot.isDead);
 		Run("wait 0.2");
 		Assert.False(shot.isDead);
