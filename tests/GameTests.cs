@@ -269,8 +269,7 @@ public class GameTests
 		// The gate breaks with two deer inside its trigger.
 		gate.gateHealthValue = 0;
 		Deer(2).transform.position = Deer(3).transform.position = gate.transform.position;
-		for (int i = 0; i < 1000 && Panel != 10; i++)
-			Run("wait 0.02");
+		Run("wait 0.02");
 		Assert.Equal(10, Panel);
 		Assert.Equal(1, PlayerPrefs.GetInt("highscore"));
 		Run("wait 2.9");
