@@ -67,8 +67,7 @@ public static class Runner
 	{
 		int dot = name.IndexOf('.');
 		string type = dot < 0 ? null : name.Substring(0, dot), method = name.Substring(dot + 1);
-		foreach (var behaviour in Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>())
-			.Where(b => type == null || b.GetType().Name == type).OrderBy(b => b is GuiManager ? 0 : 1))
+		foreach (var behaviour in Engine.Behaviours().Where(b => type == null || b.GetType().Name == type).OrderBy(b => b is GuiManager ? 0 : 1))
 		{
 			var m = behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
 				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length < 2);

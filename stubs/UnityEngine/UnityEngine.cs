@@ -83,7 +83,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The behaviours of active objects; Awake is sent to disabled ones too.</summary>
-		static List<MonoBehaviour> Behaviours()
+		public static List<MonoBehaviour> Behaviours()
 		{
 			return Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 		}
