@@ -32,32 +32,32 @@ public class FindTimeLeft : MonoBehaviour
         int time = this.time - 1;
         dateHour = DateTime.Now.Hour;
         dateMinute = DateTime.Now.Minute;
-        int driverFatigueHour = 0, driverFatigueMinute = 0;
+        int hoursLeft = 0;
         // Wraps past midnight: with time 5 and the hour 22, 5 + 24 - 22 gives 7 hours left.
         if (dateHour <= time)
         {
-            driverFatigueHour = time - dateHour;
+            hoursLeft = time - dateHour;
         }
         else
         {
-            driverFatigueHour = (time + 24) - dateHour;
+            hoursLeft = (time + 24) - dateHour;
         }
 
-        Debug.Log("Hour Left " + driverFatigueHour * 3600 + " Min Left " + (60 - dateMinute) * 60);
+        Debug.Log("Hour Left " + hoursLeft * 3600 + " Min Left " + (60 - dateMinute) * 60);
         // Counts minutes up to the next full hour, e.g. at 22:40 with 7 hours: 7*3600 + 20*60 =
         // 26400 seconds.
-        driverFatigueHour = finalTimeInSeconds =  driverFatigueHour * 3600 + (60 - dateMinute) * 60;
+        finalTimeInSeconds = hoursLeft * 3600 + (60 - dateMinute) * 60;
         // Integer division happens before the float conversion, so seconds are truncated to whole
         // minutes.
-        float dFH = driverFatigueHour / 60;
+        float minutesLeft = finalTimeInSeconds / 60;
         int count = 0;
-        while (dFH > 60)
+        while (minutesLeft > 60)
         {
             count++;
-            dFH = dFH - 60;
+            minutesLeft = minutesLeft - 60;
         }
 
-        Debug.Log(":: Hours Left " + count + " Min Left " + dFH + " ::");
+        Debug.Log(":: Hours Left " + count + " Min Left " + minutesLeft + " ::");
 
         return finalTimeInSeconds;
     }
