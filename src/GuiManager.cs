@@ -355,9 +355,9 @@ public class GuiManager : MonoBehaviour {
 
 		// A clip size of 100 or more is treated as unlimited ammo.
 		if (gunHanddle.CurrentGun.ClipSize < 100)
-			instance.bulletsLeft.text = "" + gunHanddle.CurrentGun.Clip;
+			bulletsLeft.text = "" + gunHanddle.CurrentGun.Clip;
 		else
-			instance.bulletsLeft.text = "Infinite";
+			bulletsLeft.text = "Infinite";
 
 	}
 
@@ -367,9 +367,9 @@ public class GuiManager : MonoBehaviour {
 		
 	}
 
-	public void LoadLevel(int name)
+	public void LoadLevel(int levelNo)
 	{
-		StartCoroutine ("LevelLoad", "Level" + name);
+		StartCoroutine ("LevelLoad", "Level" + levelNo);
 
 	}
 
