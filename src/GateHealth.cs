@@ -32,9 +32,9 @@ public class GateHealth : MonoBehaviour
     /// Drains 0.1 health per physics step for each enemy collider inside the trigger, so more deer
     /// wear the gate down faster.
     /// </summary>
-    void OnTriggerStay(Collider coli)
+    void OnTriggerStay(Collider other)
     {
-        if (coli.gameObject.tag == "Enemy")
+        if (other.gameObject.tag == "Enemy")
         {
 	        if (gateHealthValue > 0)
 	        {
